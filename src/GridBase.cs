@@ -192,7 +192,7 @@ public class GridBase : MonoBehaviour
             {
                 if (CharLayer[i, j] && CharLayer[i, j].GetInstanceID() == id)
                 {
-                    return new Vector2((float)i, (float)j);
+                    return new Vector2(i, j);
                 }
             }
         }
@@ -208,7 +208,7 @@ public class GridBase : MonoBehaviour
             {
                 if (WaveLayer[i, j] && WaveLayer[i, j].GetInstanceID() == id)
                 {
-                    return new Vector2((float)i, (float)j);
+                    return new Vector2(i, j);
                 }
             }
         }
